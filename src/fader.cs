@@ -69,12 +69,12 @@ public class fader : MonoBehaviour {
 
 	IEnumerator FadeOut()
 	{
-		float t = 1;
+		float t = 0;
 		Color startingColor = Color.black;
 		Color targetColor = Color.clear;
 		
-		while (t > 1.0) {
-			t -= Time.deltaTime * (Time.timeScale/fadetime);
+		while (t < 1.0) {
+			t += Time.deltaTime * (Time.timeScale/fadetime);
 			renderer.material.color = Color.Lerp (startingColor, targetColor, t);
 			yield return 0;
 		}
