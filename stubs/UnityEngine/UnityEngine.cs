@@ -51,12 +51,9 @@ namespace UnityEngine {
 		public Vector3 position;
 		public Quaternion rotation = Quaternion.identity;
 		private readonly List<Transform> children = new List<Transform>();
-		private Transform parentTransform;
-
 		// Setting it puts this transform after the children that the parent has.
 		public Transform parent {
-			get { return parentTransform; }
-			set { parentTransform = value; value.children.Add(this); }
+			set { value.children.Add(this); }
 		}
 
 		public int GetChildCount() { return children.Count; }
