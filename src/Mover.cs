@@ -60,8 +60,6 @@ public class Mover : MonoBehaviour {
 				transitionRunning = false;
 			}else{
 				Vector3 newPos = Vector3.Slerp(startPos, target.position , t); // flytta med längden av t som bekrävs av strena
-				Vector3 posVel = newPos - transform.position ; // auto fart
-				Quaternion newRot = Quaternion.Slerp(startRot, target.rotation, t); // rotering bara.
 				
 				// SmoothDamp trails the slerped point with a 0.1 s smoothing time, so the motion
 				// eases instead of stepping frame by frame.
@@ -98,8 +96,6 @@ public class Mover : MonoBehaviour {
 				transitionRunning = false;
 			}else{
 				Vector3 newPos = Vector3.Slerp(startPos, target.position , t);
-				Vector3 posVel = newPos - transform.position ;
-				Quaternion newRot = Quaternion.Slerp(startRot, target.rotation, t);
 				
 				transform.position = Vector3.SmoothDamp(transform.position, newPos, ref vel, 0.1f);
 				transform.rotation = Quaternion.Slerp(startRot, target.rotation, t);
